@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Live2D;
+using live2d;
 using System.Collections.Generic;
 
 /// <summary>
