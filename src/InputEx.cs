@@ -29,12 +29,12 @@ public static class InputEx {
   /// エディタ上ではマウスのボタンアップ
   /// </summary>
   public static bool IsTouchEnded {
-    // This is true while the first touch is in Moved phase, or on the frame the left mouse button
+    // This is true when the first touch is in Ended phase, or on the frame the left mouse button
     // is released.
     get {
-      // タッチイベントがある && タッチイベントの種類がタッチ移動
+      // タッチイベントがある && タッチイベントの種類がタッチ終了
       return (Input.touchCount > 0
-      && Input.touches[0].phase == TouchPhase.Moved)
+      && Input.touches[0].phase == TouchPhase.Ended)
       // マウスの左ボタンをアップ
       || (Input.GetMouseButtonUp(0))
       ;

@@ -206,14 +206,10 @@ public class TextSystem : MonoBehaviour
             case State.Messaging:
                 {
                     string message = serifList.GetMessage(currentIndex);
-                    bool isFinished = IsFinishedText(message, elapsedTime);
-                    // IsFinishedText is true while the line is still typing, so the text only
-                    // updates during the reveal and stays whole afterwards.
-                    if (isFinished)
-                    {
-                        uiMessage.text = message.Substring(0, (int)elapsedTime);
-                        uiName.text = serifList.GetName(currentIndex);
-                    }
+                    // The shown count stops at the line's length, so a hurried line (70 a second) that
+                    // steps past its end in one frame still ends whole.
+                    uiMessage.text = message.Substring(0, System.Math.Min((int)elapsedTime, message.Length));
+                    uiName.text = serifList.GetName(currentIndex);
                     break;
                 }
         }
