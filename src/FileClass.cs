@@ -130,7 +130,9 @@ public class FileClass : MonoBehaviour {
 			string[] sSurrogate =  sData.Split("\t"[0]);
 			
 			// 検証用ハッシュ検査
-			int iHash = int.Parse(sSurrogate[0]);
+			// A first field that is not a number leaves iHash at 0, a mismatch.
+			int iHash;
+			int.TryParse(sSurrogate[0], out iHash);
 			// On a mismatch datas stays null, and DataManager then writes the default save over
 			// the file.
 			if(iHash0==iHash)
@@ -139,7 +141,8 @@ public class FileClass : MonoBehaviour {
 				datas = new int[iDataLength];
 				for(int i=0;i<iDataLength;i++)
 				{
-					datas[i] = int.Parse(sSurrogate[i+1]);
+					// A damaged value reads as 0.
+					int.TryParse(sSurrogate[i+1], out datas[i]);
 				}
 			}
 			else

@@ -100,12 +100,18 @@ public class GameTests : IDisposable
     }
 
     [Fact]
-    public void SaveWithAnotherCheckNumberGivesTheDefault()
+    public void SaveWithAnotherOrDamagedCheckNumberGivesTheDefault()
     {
         SaveFile.writeFileAscEnc("Savedata.dat", "142400\t9\t9\t9\t9\t9\t9\t9");
         Game.Launch(save);
         Assert.Equal(new[] { 1, 0, 0, 0, 0, 0, 0 }, Data);
         Assert.Equal("142401\t1\t0\t0\t0\t0\t0\t0", SaveFile.readFileAscDec("Savedata.dat"));
+        SaveFile.writeFileAscEnc("Savedata.dat", "14\u00002\t9\t9\t9\t9\t9\t9\t9");
+        Game.Launch(save);
+        Assert.Equal(new[] { 1, 0, 0, 0, 0, 0, 0 }, Data);
+        SaveFile.writeFileAscEnc("Savedata.dat", "142401\t4\t3\u00000\t9\t9\t9\t9\t9");
+        Game.Launch(save);
+        Assert.Equal(new[] { 4, 0, 9, 9, 9, 9, 9 }, Data);
     }
 
     [Fact]
