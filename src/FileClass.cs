@@ -127,22 +127,22 @@ public class FileClass : MonoBehaviour {
 		{
 			string sData = readFileAscDec(sFilename);
 			// The file holds a check number, then one tab-separated integer per save slot.
-			string[] sSurrogate =  sData.Split("\t"[0]);
+			string[] sFields =  sData.Split("\t"[0]);
 			
 			// 検証用ハッシュ検査
 			// A first field that is not a number leaves iHash at 0, a mismatch.
 			int iHash;
-			int.TryParse(sSurrogate[0], out iHash);
+			int.TryParse(sFields[0], out iHash);
 			// On a mismatch datas stays null, and DataManager then writes the default save over
 			// the file.
 			if(iHash0==iHash)
 			{
-				int iDataLength = sSurrogate.Length-1;
+				int iDataLength = sFields.Length-1;
 				datas = new int[iDataLength];
 				for(int i=0;i<iDataLength;i++)
 				{
 					// A damaged value reads as 0.
-					int.TryParse(sSurrogate[i+1], out datas[i]);
+					int.TryParse(sFields[i+1], out datas[i]);
 				}
 			}
 			else
