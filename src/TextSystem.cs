@@ -275,8 +275,8 @@ public class TextSystem : MonoBehaviour
         // テキストが完了していなければ完了させて処理をスキップ
         {
             var message = serifList.GetMessage(currentIndex);
-            bool isFinished = IsFinishedText(message, elapsedTime);
-            if (isFinished)
+            bool isUnfinished = IsUnfinishedText(message, elapsedTime);
+            if (isUnfinished)
             {
                 TEXT_SPEED = 70;
                 return;
@@ -322,7 +322,7 @@ public class TextSystem : MonoBehaviour
 
         uiBg.sprite = (resReq.asset) as Sprite;
     }
-    public bool IsFinishedText(string text, float _elapsedTime)
+    public bool IsUnfinishedText(string text, float _elapsedTime)
     {
         // True while fewer than Length + 1 characters have elapsed, i.e. the line is still being
         // revealed; with 10 characters it stays true until elapsedTime reaches 11.
@@ -333,7 +333,7 @@ public class TextSystem : MonoBehaviour
         int num = DataManager.Instance.saveData[1];
         // Number of decimal digits in the score, e.g. 345 gives log10 2.53, so 3 digits; 0 gives a
         // negative infinite log, and that result must not be relied on.
-        int digit = (int)(Mathf.Log10((float)num)) + 1;
+        int digit = (int)(Mathf.Log10(num)) + 1;
 
         // Resets every digit image to the zero sprite so unused leading places show 0.
         for (int i = 0; i < uiImages.Length; i++)
